@@ -148,7 +148,7 @@ namespace WindowsGame1.Menus
 
             // Confirm and Cancel both just close the credits screen.
             if (command == MenuSystem.Command.Confirm || command == MenuSystem.Command.Cancel)
-                actions.Add(new MenuAction("", null, MenuSystem.Direction.None, MenuSystem.Command.Cancel));
+                actions.Add(new MenuAction("", null, MenuSystem.Direction.None, MenuSystem.Command.Cancel, null));
 
             return actions;
         }
