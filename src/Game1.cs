@@ -1464,6 +1464,13 @@ namespace WindowsGame1
                                     // Dispose the container.
                                     container.Dispose();
  
+                                    // The boss flags are restored first, because GridMap reads them while it
+                                    // builds outside1.
+                                    Boss1 = data.Boss1;
+                                    Boss2 = data.Boss2;
+                                    Boss3 = data.Boss3;
+                                    Boss4 = data.Boss4;
+                                    Boss5 = data.Boss5;
                                     worldMap = new WorldMap(Content, this.graphics, data.WorldLevel, collisionGridSize);
                                     player1.drawPosition = new Vector2(data.Position.X, data.Position.Y);
                                     player1.lastExit = data.LastExit;
@@ -1486,11 +1493,6 @@ namespace WindowsGame1
                                     Character.Weapon = data.Weapon;
                                     Character.XP = data.XP;
  
-                                    Boss1 = data.Boss1;
-                                    Boss2 = data.Boss2;
-                                    Boss3 = data.Boss3;
-                                    Boss4 = data.Boss4;
-                                    Boss5 = data.Boss5;
                                     OpenedChests = new List<string>(data.OpenedChests);
  
                                     // The encounter distance is reset after loading so a fight
@@ -1499,8 +1501,8 @@ namespace WindowsGame1
                                     player1.nextFightDistance = Rand.Next(200, 500);
                                     player1.lastFightDistance = 0;
  
-                                    // Defeated bosses and their fire objects are removed again,
-                                    // because a freshly built WorldMap contains them.
+                                    // Defeated bosses and their fire objects are removed again;
+                                    // GridMap has already left them out of outside1.
                                     if (Boss1)
                                     {
                                         worldMap.currentGridMap().RemoveCollidableItem("WorldBoss1Fire1");
@@ -1537,7 +1539,7 @@ namespace WindowsGame1
                                     PlayMapMusic();
                                 }
                             }
-                            else
+                            else if (ValidLoad)
                             {
                                 menuSystem.Menus["MainMenu"].OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("No save game exists on the selected storage device.")));
                             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -7,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
+using WindowsGame1.Menus;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -135,11 +137,236 @@ namespace WindowsGame1.Tests
             Field(name).SetValue(Game, value);
         }
 
+        internal MenuSystem Menus
+        {
+            get { return Get<MenuSystem>("menuSystem"); }
+        }
+
+        internal Player Player
+        {
+            get { return Get<Player>("player1"); }
+        }
+
+        internal WorldMap Map
+        {
+            get { return Get<WorldMap>("worldMap"); }
+        }
+
+        internal IEnumerable<Menu> AllMenus()
+        {
+            Stack<Menu> open = new Stack<Menu>(Menus.Menus.Values);
+            while (open.Count > 0)
+            {
+                Menu menu = open.Pop();
+                yield return menu;
+                foreach (Menu sub in menu.SubMenus.Values) open.Push(sub);
+            }
+        }
+
+        /// <summary>
+        /// The texts of every dialog window that is open.
+        /// </summary>
+        public List<string> Texts()
+        {
+            return AllMenus().Where(m => !(m is CombatMenu)).SelectMany(m => m.Windows).OfType<DialogWindow>().Select(w => w.Dialog.Text).ToList();
+        }
+
+        /// <summary>
+        /// The menu that takes the input: focused, with no focused menu below it.
+        /// </summary>
+        internal Menu Focused()
+        {
+            return AllMenus().LastOrDefault(m => m.Focus && !m.SubMenus.Values.Any(s => s.Focus));
+        }
+
+        /// <summary>
+        /// Moves the focused option window's cursor to the named option and confirms it.
+        /// </summary>
+        public void Choose(string option)
+        {
+            OptionWindow window = Focused().Windows.OfType<OptionWindow>().Last();
+            int target = window.MenuOptions.FindIndex(o => o.Name == option);
+            Assert.True(target >= 0, option + " is not offered");
+            FieldInfo selection = typeof(OptionWindow).GetField("selection", BindingFlags.Instance | BindingFlags.NonPublic);
+            while ((int)selection.GetValue(window) != target)
+                Press((int)selection.GetValue(window) < target ? Keys.Down : Keys.Up);
+            Press(Keys.Enter);
+        }
+
+        /// <summary>
+        /// Presses Enter until the dialog with this text has been read to its end and closed.
+        /// </summary>
+        public void Read(string text)
+        {
+            for (int i = 0; i < 60 && Texts().Any(t => t.Contains(text)); i++) Press(Keys.Enter);
+            Assert.DoesNotContain(Texts(), t => t.Contains(text));
+        }
+
+        public void Until(Func<bool> condition, int frames = 600)
+        {
+            for (int i = 0; i < frames && !condition(); i++) Frames(1);
+            Assert.True(condition(), "not reached in " + frames + " frames");
+        }
+
+        /// <summary>
+        /// Back to the title screen with nothing open, as at a fresh start.
+        /// </summary>
+        public void ToTitle()
+        {
+            Run(() =>
+            {
+                Set("OnMain", true);
+                Menus.Clear();
+                Game1.CombatMonster = null;
+                Game1.CombatStatus = Game1.CombatMode.None;
+                Game1.CombatAnimation = 0;
+                Game1.PetMonster = null;
+                Game1.Final = 0;
+                Game1.Fade.In(1);
+                Game1.CombatFade.In(1);
+                Set("sleep", false);
+                Set("ZoomAnimation", 0);
+                Set("Rand", new Random());
+            });
+        }
+
+        /// <summary>
+        /// Starts a new game from the title screen and reads the intro, as a player would.
+        /// </summary>
+        public void NewGame()
+        {
+            ToTitle();
+            Press(Keys.F1);
+            Choose("New Game");
+            Read("The world is overrun");
+            Until(() => Game1.Fade.Complete());
+        }
+
+        /// <summary>
+        /// Puts the player on a map at a position, the way a loaded save does, with no encounter
+        /// coming.
+        /// </summary>
+        public void Place(string level, float x, float y)
+        {
+            Run(() =>
+            {
+                Set("worldMap", new WorldMap(Game.Content, Get<GraphicsDeviceManager>("graphics"), level, 5));
+                Player.drawPosition = Player.previousPosition = Player.lastFightPosition = new Vector2(x, y);
+                Player.nextFightDistance = float.MaxValue;
+                Player.isWarping = false;
+            });
+            Frames(1);
+        }
+
+        /// <summary>
+        /// Walks a step towards the thing on that side, then presses Space at it.
+        /// </summary>
+        public void Investigate(Keys towards)
+        {
+            Press(towards, 4);
+            Press(Keys.Space);
+        }
+
+        /// <summary>
+        /// Starts a fight the way an encounter does and reads the opening line.
+        /// </summary>
+        public void Fight(string monster)
+        {
+            Run(() =>
+            {
+                Game1.CombatMonster = new Monster(Game1.Monsters[monster]);
+                Game1.CombatStatus = Game1.CombatMode.Transition;
+                Game1.CombatAnimation = 30;
+            });
+            Until(() => Texts().Any(t => t.StartsWith("You encounter")));
+            Read("You encounter");
+        }
+
+        /// <summary>
+        /// Reads every dialog of the fight until it waits for the next command or has ended.
+        /// </summary>
+        public void Settle()
+        {
+            for (int i = 0; i < 2000; i++)
+            {
+                Menu combat;
+                if (Game1.CombatMonster == null || !Menus.Menus.TryGetValue("CombatMenu", out combat))
+                    return;
+                if (combat.SubMenus.Values.Any(m => m is DialogMenu)) Press(Keys.Enter);
+                else if (Game1.CombatStatus == Game1.CombatMode.Input && Game1.CombatAnimation == 0 && !combat.SubMenus.Any()) return;
+                else Frames(1);
+            }
+            Assert.Fail("the fight did not settle");
+        }
+
+        /// <summary>
+        /// Draws with the given action (the game's own Draw when none is given) and reads back what
+        /// the screen shows.
+        /// </summary>
+        public Color[] Screen(Action<Microsoft.Xna.Framework.Graphics.SpriteBatch> draw = null)
+        {
+            Color[] pixels = new Color[Game1.ResolutionWidth * Game1.ResolutionHeight];
+            Run(() =>
+            {
+                if (draw == null)
+                {
+                    typeof(Game1).GetMethod("Draw", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Game, new object[] { new GameTime() });
+                }
+                else
+                {
+                    Game.GraphicsDevice.Clear(Color.Black);
+                    Microsoft.Xna.Framework.Graphics.SpriteBatch batch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(Game.GraphicsDevice);
+                    batch.Begin();
+                    draw(batch);
+                    batch.End();
+                }
+                Game.GraphicsDevice.GetBackBufferData(pixels);
+            });
+            return pixels;
+        }
+
+        /// <summary>
+        /// True once the game has asked to end; the request is then cleared.
+        /// </summary>
+        public bool ExitRequested()
+        {
+            FieldInfo shouldExit = typeof(Game).GetField("_shouldExit", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo isExiting = platform.GetType().GetField("_isExiting", BindingFlags.Instance | BindingFlags.NonPublic);
+            bool requested = (bool)shouldExit.GetValue(Game) || (int)isExiting.GetValue(platform) > 0;
+            shouldExit.SetValue(Game, false);
+            isExiting.SetValue(platform, 0);
+            return requested;
+        }
+
         public void Dispose()
         {
             work.CompleteAdding();
             thread.Join();
             Directory.Delete(Home, true);
+        }
+    }
+
+    /// <summary>
+    /// A Random whose rolls the test sets.
+    /// </summary>
+    public class FixedRandom : Random
+    {
+        public int Roll;
+        public double Fraction = 0.5;
+
+        public override int Next(int maxValue)
+        {
+            return Math.Min(Roll, maxValue - 1);
+        }
+
+        public override int Next(int minValue, int maxValue)
+        {
+            return Math.Max(minValue, Math.Min(Roll, maxValue - 1));
+        }
+
+        public override double NextDouble()
+        {
+            return Fraction;
         }
     }
 

@@ -90,6 +90,7 @@ namespace WindowsGame1.Menus
                     count = (int)(percent * 100);
                 }
                 DialogWindow dialogWindow = new DialogWindow(x + 310, y, 500, 75, this, new Dialog("Captured " + count + " % of all monsters"));
+                dialogWindow.Force = true;
                 Windows.Add(dialogWindow);
             }
         }
