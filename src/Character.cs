@@ -115,10 +115,9 @@ namespace WindowsGame1
             nl.Add(27, 2000000);
             nl.Add(28, 2600000);
             nl.Add(29, 3400000);
-            nl.Add(30, 5000000);
-
-            // Level 31 gets an effectively unreachable threshold, acting as the level cap.
-            nl.Add(31, 999999999);
+            // Level 30, the last level the tables hold, gets an effectively unreachable threshold,
+            // acting as the level cap.
+            nl.Add(30, 999999999);
 
 
             this.NextLevel = nl;

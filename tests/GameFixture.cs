@@ -268,6 +268,19 @@ namespace WindowsGame1.Tests
         }
 
         /// <summary>
+        /// Stands next to a named thing on a map (below it, or on the side the given direction
+        /// leads from) and investigates it.
+        /// </summary>
+        public void Visit(string level, string thing, Keys towards = Keys.Up)
+        {
+            Place(level, 0, 0);
+            InteractiveObject target = Map.currentGridMap().interactiveList[thing];
+            Vector2 from = towards == Keys.Up ? new Vector2(0, target.anim.FrameHeight) : new Vector2(-30, 0);
+            Place(level, target.drawPosition.X + from.X, target.drawPosition.Y + from.Y);
+            Investigate(towards);
+        }
+
+        /// <summary>
         /// Starts a fight the way an encounter does and reads the opening line.
         /// </summary>
         public void Fight(string monster)
@@ -283,13 +296,16 @@ namespace WindowsGame1.Tests
         }
 
         /// <summary>
-        /// Reads every dialog of the fight until it waits for the next command or has ended.
+        /// Reads every dialog of the fight until it waits for the next command or has ended, or
+        /// until a dialog that the condition looks for is shown.
         /// </summary>
-        public void Settle()
+        public void Settle(Func<List<string>, bool> until = null)
         {
             for (int i = 0; i < 2000; i++)
             {
                 Menu combat;
+                if (until != null && until(Texts()))
+                    return;
                 if (Game1.CombatMonster == null || !Menus.Menus.TryGetValue("CombatMenu", out combat))
                     return;
                 if (combat.SubMenus.Values.Any(m => m is DialogMenu)) Press(Keys.Enter);

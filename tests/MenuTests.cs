@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Xml.Serialization;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -22,14 +21,36 @@ namespace WindowsGame1.Tests
             this.fx = fx;
         }
 
-        string SaveFile
+        /// <summary>
+        /// The save files in the storage folders under the test's home.
+        /// </summary>
+        string[] Saves()
         {
-            get { return Path.Combine(fx.Home, "MonsterKing", "savegame.sav"); }
+            return Directory.GetFiles(fx.Home, "savegame.sav", SearchOption.AllDirectories);
         }
 
-        void DeleteSave()
+        void DeleteSaves()
         {
-            if (File.Exists(SaveFile)) File.Delete(SaveFile);
+            foreach (string save in Saves()) File.Delete(save);
+        }
+
+        /// <summary>
+        /// Saves from the world menu with trial mode set off by this test.
+        /// </summary>
+        void Save()
+        {
+            TrialMode(false);
+            try
+            {
+                fx.Press(Keys.Back);
+                fx.Choose("Save");
+                fx.Read("Saved!");
+                fx.Press(Keys.LeftControl);
+            }
+            finally
+            {
+                TrialMode(true);
+            }
         }
 
         static void TrialMode(bool on)
@@ -69,7 +90,7 @@ namespace WindowsGame1.Tests
         [Fact]
         public void LoadGameWithoutASaveOrSignInSaysSo()
         {
-            DeleteSave();
+            DeleteSaves();
             fx.ToTitle();
             fx.Press(Keys.F1);
             fx.Choose("Load Game");
@@ -85,48 +106,37 @@ namespace WindowsGame1.Tests
         [Fact]
         public void LoadGameRestoresTheSavedGame()
         {
-            Game1.SaveGameData data = new Game1.SaveGameData
+            fx.NewGame();
+            fx.Place("outside1", 1000, 2000);
+            Character c = Game1.Character;
+            fx.Run(() =>
             {
-                WorldLevel = "outside1",
-                Position = new Vector2(1000, 2000),
-                LastExit = new Vector2(2340, 3000),
-                Level = 7,
-                XP = 900,
-                MaxHP = 60,
-                HP = 33,
-                MaxMP = 21,
-                MP = 5,
-                Potions = 4,
-                Gold = 321,
-                Monsters = new List<string> { "Sludge" },
-                Magic = new List<string> { "Fire", "Heal" },
-                OpenedChests = new List<string> { "ChestWorld1" },
-                Weapon = "Steel Sword",
-                Armor = "Leather Armor",
-                BaseAttack = 9,
-                WeaponAttack = 2,
-                Defense = 1,
-                Boss2 = true,
-            };
-            Directory.CreateDirectory(Path.GetDirectoryName(SaveFile));
-            using (Stream stream = File.Create(SaveFile))
-                new XmlSerializer(typeof(Game1.SaveGameData)).Serialize(stream, data);
+                fx.Player.lastExit = new Vector2(2340, 3000);
+                c.Level = 7; c.XP = 900; c.MaxHP = 60; c.HP = 33; c.MaxMP = 21; c.MP = 5; c.Potions = 4; c.Gold = 321;
+                c.Weapon = "Steel Sword"; c.Armor = "Leather Armor"; c.BaseAttack = 9; c.WeaponAttack = 2; c.Defense = 1;
+                c.Monsters = new List<string> { "Sludge" };
+                c.Magic = new List<string> { "Fire", "Heal" };
+                fx.Get<List<string>>("OpenedChests").Add("ChestWorld1");
+                Game1.Boss2 = true;
+            });
+            Save();
 
+            fx.NewGame();
+            Game1.Boss1 = true; // beaten after the save
             fx.ToTitle();
-            Game1.Boss1 = true; // beaten in this session, alive in the save
             fx.Press(Keys.F1);
             fx.Choose("Load Game");
 
             Assert.False(fx.Get<bool>("OnMain"));
             Assert.Equal("outside1", fx.Map.Level);
-            Assert.Equal(data.Position, fx.Player.drawPosition);
-            Assert.Equal(data.LastExit, fx.Player.lastExit);
-            Character c = Game1.Character;
+            Assert.Equal(new Vector2(1000, 2000), fx.Player.drawPosition);
+            Assert.Equal(new Vector2(2340, 3000), fx.Player.lastExit);
+            c = Game1.Character;
             Assert.Equal(new object[] { 7, 900, 60, 33, 21, 5, 4, 321, "Steel Sword", "Leather Armor", 9, 2, 1 },
                 new object[] { c.Level, c.XP, c.MaxHP, c.HP, c.MaxMP, c.MP, c.Potions, c.Gold, c.Weapon, c.Armor, c.BaseAttack, c.WeaponAttack, c.Defense });
-            Assert.Equal(data.Monsters, c.Monsters);
-            Assert.Equal(data.Magic, c.Magic);
-            Assert.Equal(data.OpenedChests, fx.Get<List<string>>("OpenedChests"));
+            Assert.Equal(new[] { "Sludge" }, c.Monsters);
+            Assert.Equal(new[] { "Fire", "Heal" }, c.Magic);
+            Assert.Equal(new[] { "ChestWorld1" }, fx.Get<List<string>>("OpenedChests"));
             Assert.False(Game1.Boss1);
             Assert.True(Game1.Boss2);
             Assert.Contains("WorldBoss1", fx.Map.currentGridMap().interactiveList.Keys);
@@ -286,41 +296,32 @@ namespace WindowsGame1.Tests
         [Fact]
         public void SaveIsRefusedInTrialModeAndWritesTheGameOtherwise()
         {
-            DeleteSave();
+            DeleteSaves();
             fx.NewGame();
             fx.Press(Keys.Back);
             fx.Choose("Save");
             Assert.Contains("Saving is disabled in trial mode.  Press X to buy!", fx.Texts());
-            Assert.False(File.Exists(SaveFile));
+            Assert.Empty(Saves());
             fx.Read("Saving is disabled");
 
             TrialMode(false);
             try
             {
-                Game1.Character.Gold = 77;
                 fx.Choose("Save");
                 Assert.Contains("Saved!", fx.Texts());
-                Assert.True(File.Exists(SaveFile));
+                Assert.Single(Saves());
                 fx.Read("Saved!");
 
+                DeleteSaves();
                 Gamer.SignedInGamers.gamers.Clear();
                 fx.Choose("Save");
                 Assert.Contains("You must be signed in to save or load a game.", fx.Texts());
-                fx.Read("You must be signed in");
+                Assert.Empty(Saves());
             }
             finally
             {
                 TrialMode(true);
             }
-
-            Game1.Character.Gold = 0;
-            fx.Place("firsttown", 60, 400);
-            fx.ToTitle();
-            fx.Press(Keys.F1);
-            fx.Choose("Load Game");
-            Assert.Equal(77, Game1.Character.Gold);
-            Assert.Equal("outside1", fx.Map.Level);
-            Assert.Equal(new Vector2(500, 3000), fx.Player.drawPosition);
         }
 
         static bool Bright(Color c)
