@@ -21,6 +21,16 @@ namespace WindowsGame1.Tests
             this.fx = fx;
         }
 
+        /// <summary>
+        /// Reads the offer to its end, then picks the answer from the Yes/No window it brings up.
+        /// </summary>
+        void Answer(string choice)
+        {
+            fx.Press(Keys.Enter);
+            fx.Until(() => fx.Focused().Windows.Count == 2);
+            fx.Choose(choice);
+        }
+
         [Fact]
         public void WalkingMovesIsStoppedByObjectsAndWrapsTheWorld()
         {
@@ -166,9 +176,7 @@ namespace WindowsGame1.Tests
             Game1.Character.Gold = 20;
             fx.Press(Keys.Space);
             Assert.Contains(fx.Texts(), t => t.StartsWith("Would you like to buy Steel Sword for 8 gold?"));
-            fx.Press(Keys.Enter);
-            fx.Until(() => fx.Focused().Windows.Count == 2);
-            fx.Choose("Yes");
+            Answer("Yes");
             Assert.Equal("Steel Sword", Game1.Character.Weapon);
             Assert.Equal(7, Game1.Character.Attack);
             Assert.Equal(12, Game1.Character.Gold);
@@ -179,13 +187,10 @@ namespace WindowsGame1.Tests
             fx.Read("I would try");
 
             fx.Visit("firsttown", "FirstArmorMerchant");
-            fx.Press(Keys.Enter);
-            fx.Until(() => fx.Focused().Windows.Count == 2);
-            fx.Choose("No");
+            Answer("No");
             Assert.Equal(0, Game1.Character.Defense);
-            fx.Press(Keys.Space, Keys.Enter);
-            fx.Until(() => fx.Focused().Windows.Count == 2);
-            fx.Choose("Yes");
+            fx.Press(Keys.Space);
+            Answer("Yes");
             Assert.Equal("Leather Armor", Game1.Character.Armor);
             Assert.Equal(1, Game1.Character.Defense);
             Assert.Equal(5, Game1.Character.Gold);
@@ -200,9 +205,7 @@ namespace WindowsGame1.Tests
             Game1.Character.MP = 1;
             fx.Visit("firsttown", "FirstInn");
             Assert.Contains("Would you like to stay at my Inn?  It costs 1 gold per stay.", fx.Texts());
-            fx.Press(Keys.Enter);
-            fx.Until(() => fx.Focused().Windows.Count == 2);
-            fx.Choose("Yes");
+            Answer("Yes");
             Assert.Equal(4, Game1.Character.Gold);
             Assert.Equal(Game1.Character.MaxHP, Game1.Character.HP);
             Assert.Equal(Game1.Character.MaxMP, Game1.Character.MP);
@@ -213,9 +216,7 @@ namespace WindowsGame1.Tests
             Game1.Character.HP = 3;
             fx.Press(Keys.Space);
             Assert.Contains(fx.Texts(), t => t.StartsWith("Wow, you are broke!"));
-            fx.Press(Keys.Enter);
-            fx.Until(() => fx.Focused().Windows.Count == 2);
-            fx.Choose("Yes");
+            Answer("Yes");
             Assert.Equal(0, Game1.Character.Gold);
             Assert.Equal(Game1.Character.MaxHP, Game1.Character.HP);
         }
