@@ -276,7 +276,7 @@ namespace WindowsGame1.Tests
             Place(level, 0, 0);
             InteractiveObject target = Map.currentGridMap().interactiveList[thing];
             Vector2 from = towards == Keys.Up ? new Vector2(0, target.anim.FrameHeight) : new Vector2(-30, 0);
-            Place(level, target.drawPosition.X + from.X, target.drawPosition.Y + from.Y);
+            Run(() => Player.drawPosition = Player.previousPosition = Player.lastFightPosition = target.drawPosition + from);
             Investigate(towards);
         }
 
