@@ -2332,7 +2332,7 @@ namespace WindowsGame1
                                         // A summoned pet hits at least as hard as 75% of the
                                         // player's Attack. With Attack 100, a Splash of 2 is
                                         // raised to 75 before the 90%..110% roll.
-                                        if (damage *0.75 < Character.Attack * 0.75)
+                                        if (damage < Character.Attack * 0.75)
                                         {
                                             damage = (int)(Character.Attack * 0.75f);
                                         }
@@ -2452,12 +2452,14 @@ namespace WindowsGame1
                                 }
                                 if (device != null && device.IsConnected)
                                 {
+                                    StorageContainer container = null;
+                                    Stream stream = null;
                                     try
                                     {
                                         result = device.BeginOpenContainer("MonsterKing", null, null);
                                         result.AsyncWaitHandle.WaitOne();
  
-                                        StorageContainer container = device.EndOpenContainer(result);
+                                        container = device.EndOpenContainer(result);
                                         result.AsyncWaitHandle.Close();
  
                                         string filename = "savegame.sav";
@@ -2468,7 +2470,7 @@ namespace WindowsGame1
                                             container.DeleteFile(filename);
  
                                         // Create the file.
-                                        Stream stream = container.CreateFile(filename);
+                                        stream = container.CreateFile(filename);
  
                                         XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
  
@@ -2534,6 +2536,12 @@ namespace WindowsGame1
                                     {
                                         KeyValuePair<string, Menus.Menu> firstmenu = menuSystem.Menus.First();
                                         firstmenu.Value.OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("Failed to save the game.")));
+                                    }
+                                    finally
+                                    {
+                                        // A failed save still closes the file and the container.
+                                        if (stream != null) stream.Close();
+                                        if (container != null) container.Dispose();
                                     }
                                 }
                                 // The request is cleared even when saving fails, so the player can
@@ -2956,8 +2964,8 @@ namespace WindowsGame1
                         {
                             warpPlayer(true);
                         }
-                        // With mapSize 900, FrameWidth 30 and maxX 4, the warp fires at X >= 3480.
-                        if (player1.drawPosition.X >= (worldMap.mapSize - player1.animPlayer.Animation.FrameWidth) * worldMap.maxX)
+                        // With mapSize 900, FrameWidth 30 and maxX 4, the warp fires at X >= 3570.
+                        if (player1.drawPosition.X >= worldMap.mapSize * worldMap.maxX - player1.animPlayer.Animation.FrameWidth)
                         {
                             warpPlayer(true);
                         }
@@ -2965,7 +2973,7 @@ namespace WindowsGame1
                         {
                             warpPlayer(true);
                         }
-                        if (player1.drawPosition.Y >= (worldMap.mapSize - player1.animPlayer.Animation.FrameWidth) * worldMap.maxY)
+                        if (player1.drawPosition.Y >= worldMap.mapSize * worldMap.maxY - player1.animPlayer.Animation.FrameWidth)
                         {
                             warpPlayer(true);
                         }

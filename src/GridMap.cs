@@ -1007,15 +1007,22 @@ namespace WindowsGame1
                     }
 
                     //fires
-                    InteractiveObject Boss5Fire1= new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/Fire"), .2f, true, 30, 30), new Vector2(725, 13 * 30 + 10), collisionGridSize, (short)(1));
-                    Boss5Fire1.depth = .4f;
-                    NonWalkable.Add(Boss5Fire1);
-                    DrawGround.Add(Boss5Fire1);
+                    // Like the boss, they stand only while Game1.Boss5 is false. Their keys let the
+                    // victory remove them with the boss, as on the world map.
+                    if (Game1.Boss5 == false)
+                    {
+                        InteractiveObject Boss5Fire1= new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/Fire"), .2f, true, 30, 30), new Vector2(725, 13 * 30 + 10), collisionGridSize, (short)(1));
+                        Boss5Fire1.depth = .4f;
+                        interactiveList.Add("WorldBoss5Fire1", Boss5Fire1);
+                        NonWalkable.Add(Boss5Fire1);
+                        DrawGround.Add(Boss5Fire1);
 
-                    InteractiveObject Boss5Fire2 = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/Fire"), .2f, true, 30, 30), new Vector2(880, 13 * 30 + 10), collisionGridSize, (short)(1));
-                    Boss5Fire2.depth = .4f;
-                    NonWalkable.Add(Boss5Fire2);
-                    DrawGround.Add(Boss5Fire2);
+                        InteractiveObject Boss5Fire2 = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/Fire"), .2f, true, 30, 30), new Vector2(880, 13 * 30 + 10), collisionGridSize, (short)(1));
+                        Boss5Fire2.depth = .4f;
+                        interactiveList.Add("WorldBoss5Fire2", Boss5Fire2);
+                        NonWalkable.Add(Boss5Fire2);
+                        DrawGround.Add(Boss5Fire2);
+                    }
 
                     // The crowd fills two rows, y = 210 and y = 240, from x = 720 to 870 in
                     // 30-pixel steps. The interactive FinalPerson row at y = 270 continues below

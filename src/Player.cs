@@ -312,7 +312,7 @@ namespace WindowsGame1
 
             //Smaller bounding box to allow the player to walk through narrow spaces better
             return new BoundingBox(new Vector3(drawPosition.X + buffer, drawPosition.Y + buffer, 0),
-                                   new Vector3(drawPosition.X + animPlayer.Animation.Texture.Height - collisionOverlap, drawPosition.Y + animPlayer.Animation.Texture.Height - collisionOverlap - buffer, 0));
+                                   new Vector3(drawPosition.X + animPlayer.Animation.Texture.Height - collisionOverlap - buffer, drawPosition.Y + animPlayer.Animation.Texture.Height - collisionOverlap - buffer, 0));
         }
 
         /*Make it so the player slides off the edge of objects in collision detection*/

@@ -49,6 +49,11 @@ namespace WindowsGame1.Tests
             fx.Place("outside1", 3, 3100);
             fx.Press(Keys.Left, 4);
             Assert.True(fx.Player.drawPosition.X > 3500);
+
+            // The small box for narrow doorways is trimmed alike on every side.
+            BoundingBox small = fx.Player.GetBoundingBoxSmall();
+            Vector2 at = fx.Player.drawPosition;
+            Assert.Equal(new[] { small.Min.Y - at.Y, small.Max.Y - at.Y }, new[] { small.Min.X - at.X, small.Max.X - at.X });
         }
 
         [Fact]

@@ -179,7 +179,10 @@ namespace WindowsGame1.Menus
                 if (testWidth > textareawidth)
                 {
                     // The line breaks at the last space seen. That space is left out of the line,
-                    // but any codes in the span remain.
+                    // but any codes in the span remain. A word wider than the line, with no space
+                    // since the line start, breaks before this character instead.
+                    bool wordBreak = lastSpace == lastChar && i > lastChar;
+                    if (wordBreak) lastSpace = i;
                     Buffer.Add(entireContent.Substring(lastChar, lastSpace - lastChar));
 
                     if (Buffer.Count() >= max)
@@ -188,7 +191,7 @@ namespace WindowsGame1.Menus
                         Buffer = new List<string>();
                     }
 
-                    ++lastSpace;
+                    if (!wordBreak) ++lastSpace;
                     while (lastSpace < length && entireContent[lastSpace] == ' ') ++lastSpace;
 
                     // Restarts the scan at the first non-space after the break. The loop's "++i"
@@ -383,14 +386,16 @@ namespace WindowsGame1.Menus
             float offsetY = Y + start;
             Color textColor = DefaultColor * alpha;
             List<string> currentPage = Pages[page];
+            int lineIndex = -1;
 
             foreach (string s in currentPage)
             {
+                ++lineIndex;
                 float offsetX = X + start;
 
                 // Finished lines with no codes are drawn in one call. Lines with codes go through
                 // the loop below so their colours apply.
-                if (animate == -1 || line > currentPage.IndexOf(s))
+                if (animate == -1 || line > lineIndex)
                 {
                     if (!s.Contains('^'))
                     {
@@ -406,7 +411,7 @@ namespace WindowsGame1.Menus
                     { 
                         // While the text is still revealing, drawing stops at the current
                         // character. Later lines are hidden.
-                        if ((line == currentPage.IndexOf(s) && i >= character) || line < currentPage.IndexOf(s)) return; // Not ready yet
+                        if ((line == lineIndex && i >= character) || line < lineIndex) return; // Not ready yet
                     }
                     char c = s[i];
 

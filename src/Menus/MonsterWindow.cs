@@ -64,9 +64,10 @@ namespace WindowsGame1.Menus
                 size += Game1.CombatAnimation / 30F * .15F;
             }
 
-            // This check does not depend on the combat phase, so a captured monster stays faded
-            // out and lowered after the Action phase ends.
-            if (Game1.PlayerAction != null && Game1.PlayerAction.Name == "Capture" && CombatMonster.HP == 0)
+            // The Action animation above already lowers and fades a captured monster; after it,
+            // this keeps the monster faded out and lowered.
+            if (!(Game1.CombatStatus == Game1.CombatMode.Action && Game1.CombatAnimation > 0) &&
+                Game1.PlayerAction != null && Game1.PlayerAction.Name == "Capture" && CombatMonster.HP == 0)
             {
                 float animation = (30 - Game1.CombatAnimation) / 30F;
                 if (animation < 0 || animation > 1) animation = 1;

@@ -117,6 +117,8 @@ namespace WindowsGame1.Menus
 
         public override void Update(GameTime gameTime)
         {
+            cursorAnimation ++;
+
             if (cursorAnimation > 30)
                 cursorAnimation = 0;
 
@@ -270,7 +272,7 @@ namespace WindowsGame1.Menus
             if (this.menuOptions.Count() < 1)
                 return null;
 
-            if (selection > this.menuOptions.Count())
+            if (selection >= this.menuOptions.Count())
                 return MenuOptions[MenuOptions.Count() - 1];
 
             // A negative selection is reset here, so reading the selection can change it.
