@@ -2506,12 +2506,6 @@ namespace WindowsGame1
                                         // Serialize the Game data to the file
                                         serializer.Serialize(stream, data);
  
-                                        // Close the file.
-                                        stream.Close();
- 
-                                        // Dispose the container.
-                                        container.Dispose();
- 
                                         // The "Saving..." dialog is closed before "Saved!" is
                                         // shown on the first top-level menu.
                                         KeyValuePair<string, Menus.Menu> firstmenu = menuSystem.Menus.First();
@@ -2539,7 +2533,8 @@ namespace WindowsGame1
                                     }
                                     finally
                                     {
-                                        // A failed save still closes the file and the container.
+                                        // Closes the file and disposes the container, whether the
+                                        // save succeeded or failed.
                                         if (stream != null) stream.Close();
                                         if (container != null) container.Dispose();
                                     }
