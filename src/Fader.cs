@@ -74,7 +74,7 @@ namespace WindowsGame1
         {
             // Tints the white texture with the colour and scales it by progress; time 0 divides by
             // zero, giving NaN or infinity.
-            spriteBatch.Draw(Full, Vector2.Zero, color * ((float)timer / (float)time));
+            spriteBatch.Draw(Full, Vector2.Zero, color * ((float)timer / time));
         }
     }
 }

@@ -1287,11 +1287,11 @@ namespace WindowsGame1
                     ZoomAnimation--;
                     if (ZoomAnimation < 60)
                     {
-                        camera.scale = 2.0f - 0.5f * ((float)ZoomAnimation / 60.0f);
+                        camera.scale = 2.0f - 0.5f * (ZoomAnimation / 60.0f);
                     }
                     else if (ZoomAnimation > 240)
                     {
-                        camera.scale = 2.0f - 0.5f * (((float)300 - (float)ZoomAnimation) / 60.0f);
+                        camera.scale = 2.0f - 0.5f * ((300 - ZoomAnimation) / 60.0f);
                     }
                     else
                     {
@@ -1766,7 +1766,7 @@ namespace WindowsGame1
                                         // ability's Damage, then armor Defense is subtracted.
                                         // Example: Damage 100 gives 85..114, so with Defense 20
                                         // the hit is 65..94.
-                                        int damage = (int)((float)MonsterAction.Damage * 0.85f + (float)MonsterAction.Damage * 0.3f * Rand.NextDouble()) - Character.Defense;
+                                        int damage = (int)(MonsterAction.Damage * 0.85f + MonsterAction.Damage * 0.3f * Rand.NextDouble()) - Character.Defense;
                                         // A hit always does at least 1 damage, even when Defense
                                         // exceeds the roll.
                                         if (damage < 1)
@@ -1846,8 +1846,8 @@ namespace WindowsGame1
                                 // New MaxHP and MaxMP roll between 95% and 105% of the table
                                 // value. Example: a table value of 100 gives 95..104. HP and MP
                                 // are then fully restored.
-                                Character.MaxHP = (int)((float)Character.HPTable[Character.Level] * 0.95f + (float)Character.HPTable[Character.Level] * 0.1f * Rand.NextDouble());
-                                Character.MaxMP = (int)((float)Character.MPTable[Character.Level] * 0.95f + (float)Character.MPTable[Character.Level] * 0.1f * Rand.NextDouble());
+                                Character.MaxHP = (int)(Character.HPTable[Character.Level] * 0.95f + Character.HPTable[Character.Level] * 0.1f * Rand.NextDouble());
+                                Character.MaxMP = (int)(Character.MPTable[Character.Level] * 0.95f + Character.MPTable[Character.Level] * 0.1f * Rand.NextDouble());
                                 Character.BaseAttack = Character.AttackTable[Character.Level];
                                 Character.HP = Character.MaxHP;
                                 Character.MP = Character.MaxMP;
@@ -2078,7 +2078,7 @@ namespace WindowsGame1
                                             // The result is written into the shared "Attack" entry
                                             // of CombatAbilities, so that entry's Damage changes
                                             // with each swing.
-                                            PlayerAction.Damage = (int)((float)Character.Attack * 0.85f + (float)Character.Attack * 0.3f * Rand.NextDouble()) - CombatMonster.Defense;
+                                            PlayerAction.Damage = (int)(Character.Attack * 0.85f + Character.Attack * 0.3f * Rand.NextDouble()) - CombatMonster.Defense;
  
                                             // A player attack also always does at least 1 damage.
                                             if (PlayerAction.Damage < 1)
@@ -2209,7 +2209,7 @@ namespace WindowsGame1
                                                 // scales the result to 30%, a weak element to 150%.
                                                 // Example: Fire's 12 rolls 10..13, which becomes
                                                 // 15..19 against a weak monster.
-                                                int damage = (int)((float)MagicName.Damage * 0.9f + (float)MagicName.Damage * 0.2f * Rand.NextDouble());
+                                                int damage = (int)(MagicName.Damage * 0.9f + MagicName.Damage * 0.2f * Rand.NextDouble());
                                                 if (CombatMonster.StrongElements.Contains(MagicName.Element))
                                                 {
                                                     MagicText += ", but " + CombatMonster.Name + " is strong against " + MagicName.Element + "! Hit for ";
@@ -2249,7 +2249,7 @@ namespace WindowsGame1
                                                 {
                                                     // Heal spells restore between 90% and 110% of Heal,
                                                     // capped at MaxHP. Example: Heal 10 restores 9..10.
-                                                    int healAmount = (int)((float)MagicName.Heal * 0.9f + (float)MagicName.Heal * 0.2f * Rand.NextDouble());
+                                                    int healAmount = (int)(MagicName.Heal * 0.9f + MagicName.Heal * 0.2f * Rand.NextDouble());
                                                     Character.HP += healAmount;
  
                                                     if (Character.HP > Character.MaxHP)
@@ -2336,7 +2336,7 @@ namespace WindowsGame1
                                         {
                                             damage = (int)(Character.Attack * 0.75f);
                                         }
-                                        damage = (int)((float)damage * 0.9f + (float)damage * 0.2f * Rand.NextDouble());
+                                        damage = (int)(damage * 0.9f + damage * 0.2f * Rand.NextDouble());
                                         if (CombatMonster.StrongElements.Contains(useAbility.Element))
                                         {
                                             damageText += ", but " + CombatMonster.Name + " is strong against " + useAbility.Element + "! Hit for ";
@@ -3022,7 +3022,7 @@ namespace WindowsGame1
                         {
                             // Chests are drawn open when their key is in OpenedChests. That state
                             // lives in the saved list and not in the map objects.
-                            if ((object)entry.Value == (object)drawObject && entry.Key.StartsWith("Chest") && OpenedChests.Contains(entry.Key))
+                            if (entry.Value == drawObject && entry.Key.StartsWith("Chest") && OpenedChests.Contains(entry.Key))
                             {
                                 drawTexture = OpenedChest;
                                 break;

@@ -86,7 +86,7 @@ namespace WindowsGame1.Menus
                 {
                     // For example, 3 captured of 20 gives 0.15, shown as 15. The cast truncates,
                     // so 2 of 3 shows 66. Skipping this when count is 0 avoids dividing 0 by 0.
-                    float percent = (float)count / (float)Game1.MonsterCount;
+                    float percent = (float)count / Game1.MonsterCount;
                     count = (int)(percent * 100);
                 }
                 DialogWindow dialogWindow = new DialogWindow(x + 310, y, 500, 75, this, new Dialog("Captured " + count + " % of all monsters"));

@@ -388,7 +388,7 @@ namespace WindowsGame1.Menus
                             if (temp < 20)
                                 temp = 40 - temp;
 
-                            cursorColor *= (float)temp / 40;
+                            cursorColor *= temp / 40;
                         }
 
                         cursorColor *= alpha;
@@ -414,7 +414,7 @@ namespace WindowsGame1.Menus
                 if (temp < 20)
                     temp = 40 - temp;
 
-                float arrowAlpha = (float)temp / 40;
+                float arrowAlpha = temp / 40;
 
                 // Arrows mark more options below or above and show only while the owning menu has
                 // focus.

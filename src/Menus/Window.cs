@@ -115,11 +115,11 @@ namespace WindowsGame1.Menus
                 // Alpha goes from 0 to 1 as the counter falls towards zero. For example, with
                 // animationTicks 10 and a counter of 4, alpha is 0.6. If animationTicks is 0 this
                 // divides by zero.
-                return ((float) Menu.animationTicks - (float) openAnimation)/Menu.animationTicks;
+                return ((float) Menu.animationTicks - openAnimation)/Menu.animationTicks;
             }
             if (closeAnimation > 0)
             {
-                return ((float) Menu.animationTicks - (float) closeAnimation)/Menu.animationTicks;
+                return ((float) Menu.animationTicks - closeAnimation)/Menu.animationTicks;
             }
             return 1;
         }
