@@ -1274,8 +1274,6 @@ namespace WindowsGame1
                 }
  
                 //Player 1
-                KeyboardState keyboardState = Keyboard.GetState();
-                GamePadState currentGamepad = player1.currentGamepad;
                 player1.previousGamepad = player1.currentGamepad;
                 player1.currentGamepad = GamePad.GetState(player1.playerIndex);
  
@@ -1472,7 +1470,7 @@ namespace WindowsGame1
                                     Boss4 = data.Boss4;
                                     Boss5 = data.Boss5;
                                     worldMap = new WorldMap(Content, this.graphics, data.WorldLevel, collisionGridSize);
-                                    player1.drawPosition = new Vector2(data.Position.X, data.Position.Y);
+                                    player1.drawPosition = data.Position;
                                     player1.lastExit = data.LastExit;
  
                                     Character.Armor = data.Armor;
@@ -2477,8 +2475,8 @@ namespace WindowsGame1
                                         SaveGameData data = new SaveGameData();
  
                                         data.WorldLevel = worldMap.Level;
-                                        data.Position = new Vector2(player1.drawPosition.X, player1.drawPosition.Y);
-                                        data.LastExit = new Vector2(player1.lastExit.X, player1.lastExit.Y);
+                                        data.Position = player1.drawPosition;
+                                        data.LastExit = player1.lastExit;
                                         data.Armor = Character.Armor;
                                         data.BaseAttack = Character.BaseAttack;
                                         data.WeaponAttack = Character.WeaponAttack;

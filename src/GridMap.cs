@@ -1191,17 +1191,15 @@ namespace WindowsGame1
                     // The column index restarts for every line. The row index keeps counting
                     // across lines.
                     index = 0;
-                    string Nope = sr.ReadLine();
-                    string[] words = Nope.Split(',');
+                    string[] words = sr.ReadLine().Split(',');
 
                     foreach (string word in words)
                     {
                         // Int16.Parse throws FormatException on a blank or non-numeric cell,
                         // including one left by a trailing comma. It throws OverflowException on
                         // values outside -32768 to 32767.
-                        short i = Int16.Parse(word);
                         // [y,x]
-                        collisionMap.collisionMap[indexy, index] = i;
+                        collisionMap.collisionMap[indexy, index] = Int16.Parse(word);
                         // More columns or rows than the grid holds throws
                         // IndexOutOfRangeException. Fewer leave the remaining cells at their
                         // existing values.

@@ -125,7 +125,7 @@ namespace WindowsGame1
         /// </summary>
         public bool CheckForCollision(Vector2 newPosition, short[,] map)
         {
-            Vector2 gridPosition = toCollisionMapGridPos(new Vector2(newPosition.X, newPosition.Y));
+            Vector2 gridPosition = toCollisionMapGridPos(newPosition);
 
             bool collision = false;
 

@@ -45,11 +45,10 @@ namespace WindowsGame1.Menus
 
             int scaledStart = X + start;
             int scaledColumn1 = Y + column1;
-            int scaledFontHeight = fontHeight;
 
             spriteBatch.DrawString(Game1.font, "HP: ", new Vector2(scaledStart,scaledColumn1), Color.LightPink);
 
-            scaledColumn1 += scaledFontHeight;
+            scaledColumn1 += fontHeight;
 
             spriteBatch.DrawString(Game1.font, Game1.Character.HP + " / " + Game1.Character.MaxHP, new Vector2(scaledStart, scaledColumn1), Color.White);
             
@@ -57,15 +56,15 @@ namespace WindowsGame1.Menus
 
             // Each value is followed by a gap of 1.5 font heights before the next label. With a Y
             // of 0, MP is drawn at 23 + 32 + 48 = 103.
-            scaledColumn1 += scaledFontHeight + scaledFontHeight / 2;
+            scaledColumn1 += fontHeight + fontHeight / 2;
 
             spriteBatch.DrawString(Game1.font, "MP: ", new Vector2(scaledStart,scaledColumn1), Color.LightBlue);
 
-            scaledColumn1 += scaledFontHeight;
+            scaledColumn1 += fontHeight;
 
             spriteBatch.DrawString(Game1.font, Game1.Character.MP + " / " + Game1.Character.MaxMP, new Vector2(scaledStart, scaledColumn1), Color.White);
 
-            scaledColumn1 += scaledFontHeight + scaledFontHeight / 2;
+            scaledColumn1 += fontHeight + fontHeight / 2;
 
             spriteBatch.DrawString(Game1.font, "Potions: " + Game1.Character.Potions, new Vector2(scaledStart, scaledColumn1), Color.White);
         }

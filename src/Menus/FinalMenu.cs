@@ -79,13 +79,12 @@ namespace WindowsGame1.Menus
                         Vector2 StartPosition = new Vector2(240, 360);
                         // Each listed monster sits 0.2 radians further round than the one before.
                         float Interval = i * 0.2f;
-                        float angle = Stage;
                         Vector2 ImagePosition = RotateThis(Center, StartPosition, Interval) + new Vector2(640, 140);
                         Color ImageColor = Color.White;
                         Vector2 rotationPoint = new Vector2(m.Image.Width / 2, m.Image.Height / 2);
                         // The sprite shrinks as Stage falls. At Stage 180 the size is 0.5 + 0.175
                         // = 0.675, at 0 it is 0.5 - 0.035 = 0.465, and at -1 it is about 0.464.
-                        float size = 0.5f - 0.35f * (30 - angle) / 300f;
+                        float size = 0.5f - 0.35f * (30 - Stage) / 300f;
                         // Pushes the sprite down by a share of its scale, so larger sprites sit
                         // lower.
                         ImagePosition.Y += 150 * size;
