@@ -399,50 +399,50 @@ namespace WindowsGame1
 
                     // 60 * 4 = 240 and 90 * 4 = 360. The chests that follow continue down the same
                     // column at 30-pixel steps, from 390 to 540.
-                    InteractiveObject Cave = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(60*4, 90*4), collisionGridSize, 1);
-                    Cave.depth = .4f;
-                    DrawGround.Add(Cave);
-                    NonWalkable.Add(Cave);
-                    interactiveList.Add("ChestPotion1", Cave);
+                    InteractiveObject Chest = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(60*4, 90*4), collisionGridSize, 1);
+                    Chest.depth = .4f;
+                    DrawGround.Add(Chest);
+                    NonWalkable.Add(Chest);
+                    interactiveList.Add("ChestPotion1", Chest);
 
-                    // The variable Cave is reused for every chest. Each new object is a separate
+                    // The variable Chest is reused for every chest. Each new object is a separate
                     // instance already stored in the lists, so reassigning the variable loses
                     // nothing.
-                    Cave = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 390), collisionGridSize, 1);
-                    Cave.depth = .4f;
-                    DrawGround.Add(Cave);
-                    NonWalkable.Add(Cave);
-                    interactiveList.Add("ChestWeapon1", Cave);
+                    Chest = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 390), collisionGridSize, 1);
+                    Chest.depth = .4f;
+                    DrawGround.Add(Chest);
+                    NonWalkable.Add(Chest);
+                    interactiveList.Add("ChestWeapon1", Chest);
 
-                    Cave = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 420), collisionGridSize, 1);
-                    Cave.depth = .4f;
-                    DrawGround.Add(Cave);
-                    NonWalkable.Add(Cave);
-                    interactiveList.Add("ChestArmor1", Cave);
+                    Chest = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 420), collisionGridSize, 1);
+                    Chest.depth = .4f;
+                    DrawGround.Add(Chest);
+                    NonWalkable.Add(Chest);
+                    interactiveList.Add("ChestArmor1", Chest);
 
-                    Cave = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 450), collisionGridSize, 1);
-                    Cave.depth = .4f;
-                    DrawGround.Add(Cave);
-                    NonWalkable.Add(Cave);
-                    interactiveList.Add("ChestWeapon2", Cave);
+                    Chest = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 450), collisionGridSize, 1);
+                    Chest.depth = .4f;
+                    DrawGround.Add(Chest);
+                    NonWalkable.Add(Chest);
+                    interactiveList.Add("ChestWeapon2", Chest);
 
-                    Cave = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 480), collisionGridSize, 1);
-                    Cave.depth = .4f;
-                    DrawGround.Add(Cave);
-                    NonWalkable.Add(Cave);
-                    interactiveList.Add("ChestArmor2", Cave);
+                    Chest = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 480), collisionGridSize, 1);
+                    Chest.depth = .4f;
+                    DrawGround.Add(Chest);
+                    NonWalkable.Add(Chest);
+                    interactiveList.Add("ChestArmor2", Chest);
 
-                    Cave = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 510), collisionGridSize, 1);
-                    Cave.depth = .4f;
-                    DrawGround.Add(Cave);
-                    NonWalkable.Add(Cave);
-                    interactiveList.Add("ChestPotion2", Cave);
+                    Chest = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 510), collisionGridSize, 1);
+                    Chest.depth = .4f;
+                    DrawGround.Add(Chest);
+                    NonWalkable.Add(Chest);
+                    interactiveList.Add("ChestPotion2", Chest);
 
-                    Cave = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 540), collisionGridSize, 1);
-                    Cave.depth = .4f;
-                    DrawGround.Add(Cave);
-                    NonWalkable.Add(Cave);
-                    interactiveList.Add("ChestGold1", Cave);
+                    Chest = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/ClosedChest"), .2f, true, 30, 30), new Vector2(240, 540), collisionGridSize, 1);
+                    Chest.depth = .4f;
+                    DrawGround.Add(Chest);
+                    NonWalkable.Add(Chest);
+                    interactiveList.Add("ChestGold1", Chest);
 
                     // guards and merchant npcs
                     InteractiveObject Npc = new InteractiveObject(new Animation(Content.Load<Texture2D>("Npcs/PlayerLeft"), .2f, true, 30, 30), new Vector2(60, 60), collisionGridSize, 0);
