@@ -43,30 +43,30 @@ namespace WindowsGame1.Menus
             Color darkerColor = DarkColor * alpha;
 
 
-            int scaledStart = X + start;
-            int scaledColumn1 = Y + column1;
+            int startX = X + start;
+            int startY = Y + column1;
 
-            spriteBatch.DrawString(Game1.font, "HP: ", new Vector2(scaledStart,scaledColumn1), Color.LightPink);
+            spriteBatch.DrawString(Game1.font, "HP: ", new Vector2(startX,startY), Color.LightPink);
 
-            scaledColumn1 += fontHeight;
+            startY += fontHeight;
 
-            spriteBatch.DrawString(Game1.font, Game1.Character.HP + " / " + Game1.Character.MaxHP, new Vector2(scaledStart, scaledColumn1), Color.White);
+            spriteBatch.DrawString(Game1.font, Game1.Character.HP + " / " + Game1.Character.MaxHP, new Vector2(startX, startY), Color.White);
             
 
 
             // Each value is followed by a gap of 1.5 font heights before the next label. With a Y
             // of 0, MP is drawn at 23 + 32 + 48 = 103.
-            scaledColumn1 += fontHeight + fontHeight / 2;
+            startY += fontHeight + fontHeight / 2;
 
-            spriteBatch.DrawString(Game1.font, "MP: ", new Vector2(scaledStart,scaledColumn1), Color.LightBlue);
+            spriteBatch.DrawString(Game1.font, "MP: ", new Vector2(startX,startY), Color.LightBlue);
 
-            scaledColumn1 += fontHeight;
+            startY += fontHeight;
 
-            spriteBatch.DrawString(Game1.font, Game1.Character.MP + " / " + Game1.Character.MaxMP, new Vector2(scaledStart, scaledColumn1), Color.White);
+            spriteBatch.DrawString(Game1.font, Game1.Character.MP + " / " + Game1.Character.MaxMP, new Vector2(startX, startY), Color.White);
 
-            scaledColumn1 += fontHeight + fontHeight / 2;
+            startY += fontHeight + fontHeight / 2;
 
-            spriteBatch.DrawString(Game1.font, "Potions: " + Game1.Character.Potions, new Vector2(scaledStart, scaledColumn1), Color.White);
+            spriteBatch.DrawString(Game1.font, "Potions: " + Game1.Character.Potions, new Vector2(startX, startY), Color.White);
         }
 
         /// <summary>
