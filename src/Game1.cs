@@ -1037,136 +1037,136 @@ namespace WindowsGame1
             MonsterCount = Monsters.Count() - 5;
  
  
-            List<Monster> Party1 = new List<Monster>();
-            Party1.Add(Monsters["Sludge"]);
-            Rectangle Re = new Rectangle(90, 1950, 810, 1440);
-            Zones[Re] = Party1;
+            List<Monster> party = new List<Monster>();
+            party.Add(Monsters["Sludge"]);
+            Rectangle zone = new Rectangle(90, 1950, 810, 1440);
+            Zones[zone] = party;
  
-            Re = new Rectangle(900, 1860, 420, 1620);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Sludge"]);
-            Party1.Add(Monsters["Bat Outta Hell"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(900, 1860, 420, 1620);
+            party = new List<Monster>();
+            party.Add(Monsters["Sludge"]);
+            party.Add(Monsters["Bat Outta Hell"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(1320, 2040, 600, 1410);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Sludge"]);
-            Party1.Add(Monsters["Bat Outta Hell"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(1320, 2040, 600, 1410);
+            party = new List<Monster>();
+            party.Add(Monsters["Sludge"]);
+            party.Add(Monsters["Bat Outta Hell"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(1920, 2340, 240, 1080);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Bat Outta Hell"]);
-            Party1.Add(Monsters["Sad Ghost"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(1920, 2340, 240, 1080);
+            party = new List<Monster>();
+            party.Add(Monsters["Bat Outta Hell"]);
+            party.Add(Monsters["Sad Ghost"]);
+            Zones[zone] = party;
             // The same list instance is shared between this zone and the cave, so a change to one
             // affects both.
-            DungeonZones["normalcave"] = Party1;
+            DungeonZones["normalcave"] = party;
             
-            Re = new Rectangle(2160, 2430, 480, 1110);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Bat Outta Hell"]);
-            Party1.Add(Monsters["Sad Ghost"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2160, 2430, 480, 1110);
+            party = new List<Monster>();
+            party.Add(Monsters["Bat Outta Hell"]);
+            party.Add(Monsters["Sad Ghost"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2640, 2460, 900, 1080);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Sad Ghost"]);
-            Party1.Add(Monsters["Mecha Bot"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2640, 2460, 900, 1080);
+            party = new List<Monster>();
+            party.Add(Monsters["Sad Ghost"]);
+            party.Add(Monsters["Mecha Bot"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2760, 1950, 780, 510);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Mecha Bot"]);
-            Party1.Add(Monsters["Tree Killer"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2760, 1950, 780, 510);
+            party = new List<Monster>();
+            party.Add(Monsters["Mecha Bot"]);
+            party.Add(Monsters["Tree Killer"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2940, 1290, 600, 660);
-            Zones[Re] = Party1;
-            DungeonZones["tower"] = Party1;
+            zone = new Rectangle(2940, 1290, 600, 660);
+            Zones[zone] = party;
+            DungeonZones["tower"] = party;
  
-            Re = new Rectangle(3090, 900, 450, 390);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Tree Killer"]);
-            Party1.Add(Monsters["Siren"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(3090, 900, 450, 390);
+            party = new List<Monster>();
+            party.Add(Monsters["Tree Killer"]);
+            party.Add(Monsters["Siren"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(3180, 720, 360, 180);
-            Zones[Re] = Party1;
+            zone = new Rectangle(3180, 720, 360, 180);
+            Zones[zone] = party;
  
-            Re = new Rectangle(3120, 120, 420, 600);
-            Zones[Re] = Party1;
+            zone = new Rectangle(3120, 120, 420, 600);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2730, 120, 390, 630);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Siren"]);
-            Party1.Add(Monsters["Psychic Rat"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2730, 120, 390, 630);
+            party = new List<Monster>();
+            party.Add(Monsters["Siren"]);
+            party.Add(Monsters["Psychic Rat"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2700, 750, 450, 270);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2700, 750, 450, 270);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2550, 1020, 540, 270);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2550, 1020, 540, 270);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2490, 1290, 450, 660);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2490, 1290, 450, 660);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2160, 1860, 600, 600);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Psychic Rat"]);
-            Party1.Add(Monsters["Not Ready"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2160, 1860, 600, 600);
+            party = new List<Monster>();
+            party.Add(Monsters["Psychic Rat"]);
+            party.Add(Monsters["Not Ready"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(1890, 1890, 270, 450);
-            Zones[Re] = Party1;
+            zone = new Rectangle(1890, 1890, 270, 450);
+            Zones[zone] = party;
  
-            Re = new Rectangle(1110, 1080, 1380, 840);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Snowman"]);
-            Party1.Add(Monsters["Not Ready"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(1110, 1080, 1380, 840);
+            party = new List<Monster>();
+            party.Add(Monsters["Snowman"]);
+            party.Add(Monsters["Not Ready"]);
+            Zones[zone] = party;
  
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Brain In A Jar"]);
-            Party1.Add(Monsters["Snowman"]);
-            DungeonZones["snowcave"] = Party1;
+            party = new List<Monster>();
+            party.Add(Monsters["Brain In A Jar"]);
+            party.Add(Monsters["Snowman"]);
+            DungeonZones["snowcave"] = party;
  
-            Re = new Rectangle(30, 120, 1260, 1170);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Hover Dude"]);
-            Party1.Add(Monsters["Blockhead"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(30, 120, 1260, 1170);
+            party = new List<Monster>();
+            party.Add(Monsters["Hover Dude"]);
+            party.Add(Monsters["Blockhead"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(90, 1290, 1020, 360);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Brain In A Jar"]);
-            Party1.Add(Monsters["Blockhead"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(90, 1290, 1020, 360);
+            party = new List<Monster>();
+            party.Add(Monsters["Brain In A Jar"]);
+            party.Add(Monsters["Blockhead"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(120, 1650, 480, 300);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Brain In A Jar"]);
-            Party1.Add(Monsters["Blockhead"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(120, 1650, 480, 300);
+            party = new List<Monster>();
+            party.Add(Monsters["Brain In A Jar"]);
+            party.Add(Monsters["Blockhead"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(1320, 180, 690, 870);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["King Perp"]);
-            Party1.Add(Monsters["Hover Dude"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(1320, 180, 690, 870);
+            party = new List<Monster>();
+            party.Add(Monsters["King Perp"]);
+            party.Add(Monsters["Hover Dude"]);
+            Zones[zone] = party;
  
-            Re = new Rectangle(2010, 30, 540, 900);
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Destructoid"]);
-            Party1.Add(Monsters["King Perp"]);
-            Zones[Re] = Party1;
+            zone = new Rectangle(2010, 30, 540, 900);
+            party = new List<Monster>();
+            party.Add(Monsters["Destructoid"]);
+            party.Add(Monsters["King Perp"]);
+            Zones[zone] = party;
  
-            Party1 = new List<Monster>();
-            Party1.Add(Monsters["Destructoid"]);
-            Party1.Add(Monsters["King Perp"]);
-            Party1.Add(Monsters["Rage the Machine"]);
-            DungeonZones["lavacave"] = Party1;
+            party = new List<Monster>();
+            party.Add(Monsters["Destructoid"]);
+            party.Add(Monsters["King Perp"]);
+            party.Add(Monsters["Rage the Machine"]);
+            DungeonZones["lavacave"] = party;
  
             base.Initialize();
         }
