@@ -1729,8 +1729,8 @@ namespace WindowsGame1
                                     }
                                     else
                                     {
-                                        int abilityr = Rand.Next(possibleAbilities.Count());
-                                        MonsterAction = possibleAbilities[abilityr];
+                                        int abilityIndex = Rand.Next(possibleAbilities.Count());
+                                        MonsterAction = possibleAbilities[abilityIndex];
                                     }
  
                                     string damageText = "";
@@ -2134,8 +2134,8 @@ namespace WindowsGame1
                                             }
                                             else
                                             {
-                                                Menus.Menu Monsters = new Menus.MonsterMenu(400, 85, Character);
-                                                mAction.MenuObject.OpenSubMenu(Monsters);
+                                                Menus.MonsterMenu MonsterMenu = new Menus.MonsterMenu(400, 85, Character);
+                                                mAction.MenuObject.OpenSubMenu(MonsterMenu);
                                             }
                                             break;
                                         case "Run":
@@ -2149,18 +2149,18 @@ namespace WindowsGame1
                                 }
                                 if (mAction.MenuName == "MagicMenu" && mAction.Command == Menus.MenuSystem.Command.Confirm)
                                 {
-                                    CombatAbility MagicName = (CombatAbility)mAction.Option.Value;
+                                    CombatAbility spell = (CombatAbility)mAction.Option.Value;
                                     // Only spells marked WorldAction can be cast outside combat.
-                                    if (CombatMonster == null && !MagicName.WorldAction)
+                                    if (CombatMonster == null && !spell.WorldAction)
                                     {
                                         // cant cast attack or healing while not in combat
                                         mAction.MenuObject.OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("Can't cast this spell when not in combat.")));
                                     }
-                                    else if (MagicName.MPCost > Character.MP)
+                                    else if (spell.MPCost > Character.MP)
                                     {
                                         mAction.MenuObject.OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("Not enough MP!")));
                                     }
-                                    else if (MagicName.Name == "Birdseye")
+                                    else if (spell.Name == "Birdseye")
                                     {
                                         // can cast the birdseye spell unless you're in a town or dungeon
                                         if (CombatMonster != null)
@@ -2171,7 +2171,7 @@ namespace WindowsGame1
                                             mAction.MenuObject.OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("Can't cast this spell while in a town or dungeon!")));
                                         } else
                                         {
-                                            Character.MP -= MagicName.MPCost;
+                                            Character.MP -= spell.MPCost;
                                             ZoomAnimation = 300;
                                             menuSystem.Menus["World"].Close();
                                             s_magic.Play();
@@ -2182,7 +2182,7 @@ namespace WindowsGame1
                                         // Out of combat, a heal at full HP is refused before any
                                         // MP is spent. In combat, the heal always proceeds and
                                         // uses up the turn.
-                                        if (MagicName.Heal > 0 && Character.HP >= Character.MaxHP && CombatMonster==null)
+                                        if (spell.Heal > 0 && Character.HP >= Character.MaxHP && CombatMonster==null)
                                         {
                                             if (CombatMonster == null)
                                             {
@@ -2191,32 +2191,32 @@ namespace WindowsGame1
                                         }
                                         else
                                         {
-                                            Character.MP -= MagicName.MPCost;
+                                            Character.MP -= spell.MPCost;
                                             if (CombatMonster != null)
                                             {
                                                 CombatStatus = CombatMode.Action;
                                                 CombatAnimation = 30;
-                                                PlayerAction = MagicName;
+                                                PlayerAction = spell;
                                             }
-                                            if (MagicName.Damage > 0 && CombatMonster != null)
+                                            if (spell.Damage > 0 && CombatMonster != null)
                                             {
                                                 CombatFade.In(15, Color.Yellow*0.5f);
-                                                string MagicText = "You cast the spell " + MagicName.Name;
+                                                string MagicText = "You cast the spell " + spell.Name;
                                                 // Spell damage rolls between 90% and 110% of Damage
                                                 // and ignores monster Defense. A strong element
                                                 // scales the result to 30%, a weak element to 150%.
                                                 // Example: Fire's 12 rolls 10..13, which becomes
                                                 // 15..19 against a weak monster.
-                                                int damage = (int)(MagicName.Damage * 0.9f + MagicName.Damage * 0.2f * Rand.NextDouble());
-                                                if (CombatMonster.StrongElements.Contains(MagicName.Element))
+                                                int damage = (int)(spell.Damage * 0.9f + spell.Damage * 0.2f * Rand.NextDouble());
+                                                if (CombatMonster.StrongElements.Contains(spell.Element))
                                                 {
-                                                    MagicText += ", but " + CombatMonster.Name + " is strong against " + MagicName.Element + "! Hit for ";
+                                                    MagicText += ", but " + CombatMonster.Name + " is strong against " + spell.Element + "! Hit for ";
                                                     damage = (int)(damage * 0.3f);
                                                     CombatFade.In(15, Color.Yellow*0.25f);
                                                 }
-                                                else if (CombatMonster.WeakElements.Contains(MagicName.Element))
+                                                else if (CombatMonster.WeakElements.Contains(spell.Element))
                                                 {
-                                                    MagicText += "! " + CombatMonster.Name + " is weak against " + MagicName.Element + "! Hit for ";
+                                                    MagicText += "! " + CombatMonster.Name + " is weak against " + spell.Element + "! Hit for ";
                                                     damage = (int)(damage * 1.5f);
                                                     CombatFade.In(15, Color.Yellow);
                                                 }
@@ -2233,21 +2233,21 @@ namespace WindowsGame1
                                                 menuSystem.Menus["CombatMenu"].OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog(MagicText)));
                                                 s_magic.Play();
                                             }
-                                            else if (MagicName.Heal > 0)
+                                            else if (spell.Heal > 0)
                                             {
                                                 if (Character.HP >= Character.MaxHP && CombatMonster == null)
                                                 {
                                                     // The spent MP is refunded here. In practice this
                                                     // branch cannot be reached, because the earlier
                                                     // full-HP check already blocked this case.
-                                                    Character.MP += MagicName.MPCost;
+                                                    Character.MP += spell.MPCost;
                                                     mAction.MenuObject.OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("Your hit points are already full!")));
                                                 }
                                                 else
                                                 {
                                                     // Heal spells restore between 90% and 110% of Heal,
                                                     // capped at MaxHP. Example: Heal 10 restores 9..10.
-                                                    int healAmount = (int)(MagicName.Heal * 0.9f + MagicName.Heal * 0.2f * Rand.NextDouble());
+                                                    int healAmount = (int)(spell.Heal * 0.9f + spell.Heal * 0.2f * Rand.NextDouble());
                                                     Character.HP += healAmount;
  
                                                     if (Character.HP > Character.MaxHP)
@@ -2259,12 +2259,12 @@ namespace WindowsGame1
                                                     if (CombatMonster != null)
                                                     {
                                                         mAction.MenuObject.Close();
-                                                        menuSystem.Menus["CombatMenu"].OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("You cast the spell " + MagicName.Name + " and heal yourself for " + healAmount + " hit points.")));
+                                                        menuSystem.Menus["CombatMenu"].OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("You cast the spell " + spell.Name + " and heal yourself for " + healAmount + " hit points.")));
                                                         s_magic2.Play();
                                                     }
                                                     else
                                                     {
-                                                        mAction.MenuObject.OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("You cast the spell " + MagicName.Name + " and heal yourself for " + healAmount + " hit points.")));
+                                                        mAction.MenuObject.OpenSubMenu(new Menus.DialogMenu(290, 430, new World.Dialog("You cast the spell " + spell.Name + " and heal yourself for " + healAmount + " hit points.")));
                                                         ((Menus.MagicMenu)mAction.MenuObject).UpdateOptions();
                                                         s_magic2.Play();
                                                     }
@@ -2317,8 +2317,8 @@ namespace WindowsGame1
                                         }
                                         else
                                         {
-                                            int abilityr = Rand.Next(possibleAbilities.Count());
-                                            useAbility = possibleAbilities[abilityr];
+                                            int abilityIndex = Rand.Next(possibleAbilities.Count());
+                                            useAbility = possibleAbilities[abilityIndex];
                                         }
  
                                         CombatStatus = CombatMode.Action;
@@ -2630,8 +2630,8 @@ namespace WindowsGame1
                             // place.
                             if (CombatMonster.Rare)
                             {
-                                int rarerand = Rand.Next(0, 100);
-                                if (rarerand > 20) CombatMonster = new Monster(party[0]);
+                                int rareRoll = Rand.Next(0, 100);
+                                if (rareRoll > 20) CombatMonster = new Monster(party[0]);
                             }
                             CombatStatus = CombatMode.Transition;
                             CombatAnimation = 30;
