@@ -117,7 +117,7 @@ namespace WindowsGame1
 
                     // The single background sprite covers the whole 3600 by 3600 map from the
                     // origin.
-                    InteractiveObject Drawworldmap = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/worldFull"), 0.1f, true, 3600, 3600), new Vector2(0, 0), collisionGridSize, 0);
+                    InteractiveObject Drawworldmap = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/worldFull"), 0.1f, true, mapWidth, mapHeight), new Vector2(0, 0), collisionGridSize, 0);
                     Drawworldmap.depth = .2f;
                     DrawGround.Add(Drawworldmap);
 
@@ -393,7 +393,7 @@ namespace WindowsGame1
                     // chests onto this replaced array.
                     collisionMap.collisionMap = MapData.GetMapCollisionMap("town0");
 
-                    InteractiveObject town0Map = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/Town0Full"), .2f, true, 1500, 1500), new Vector2(0, 0), collisionGridSize, 0);
+                    InteractiveObject town0Map = new InteractiveObject(new Animation(Content.Load<Texture2D>("Tiles/Town0Full"), .2f, true, mapWidth, mapHeight), new Vector2(0, 0), collisionGridSize, 0);
                     town0Map.depth = .2f;
                     DrawGround.Add(town0Map);
 
